@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum PlayerNum
+{
+    one,
+    two,
+    three,
+    four,
+
+    MAX_UNSET
+}
