@@ -31,6 +31,8 @@ public class RobotAiCController : CharacterController
     public override void Update()
     {
         base.Update();
+        if (base.State == SlimeState.Dying)
+            State = AIState.Dying;
 
         switch (State)
         {
@@ -41,7 +43,7 @@ public class RobotAiCController : CharacterController
                 {
                     WanderTimer = Random.Range(3, 7);
 
-                    if (Random.Range(0, 1) > ChanceToSeekBase)
+                    if (Random.Range(0f, 1f) > ChanceToSeekBase)
                     {
                         TargetPos = PondSlimeSpawner.GetNearHomeDen();
                     }

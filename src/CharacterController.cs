@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public abstract class CharacterController : MonoBehaviour
+{
+    public SlimeState State;
+    public Creature myCreature;
+
+    public float DeathTime = 1f;
+    protected float dyingTime;
+    protected bool didDestroy;
+
+    public virtual void Start()
+    {
+    }
+
+    public virtual void Update()
+    {
+    }
+
+    public abstract Vector2 GetMovementAxis();
+    public abstract float GetHitAxis();
+    public abstract Vector2 GetCamAxis();
+
+    public virtual float GetFuzeAxis()
+    {
+        return 0;
+    }
+}
