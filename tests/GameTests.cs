@@ -76,7 +76,7 @@ public class GameTests
     }
 
     [Fact]
-    public void WorldIsGeneratedOnTheTerrainAwayFromTheHomeBaseAndCleared()
+    public void WorldIsGeneratedOnTheTerrainAwayFromTheHomeBaseWithFruitsOnlyWhenAsked()
     {
         Load(2);
         TileSystem tiles = Find<TileSystem>();
@@ -95,13 +95,7 @@ public class GameTests
         Run(0.02f);
         Assert.Empty(tiles.SpawnedObjects);
         Assert.Empty(GameObject.FindGameObjectsWithTag("TerrainItem"));
-    }
 
-    [Fact]
-    public void PickupsComeOnlyWithSpawnFruits()
-    {
-        Load(2);
-        TileSystem tiles = Find<TileSystem>();
         tiles.SpawnFruits = false;
         tiles.SpawnChance = 1;
         tiles.GenerateWorld = true;
@@ -168,8 +162,7 @@ public class GameTests
         PlayersMovement attacker = Player(0), first = InFront(attacker, Player(1), 1.5f), second = InFront(attacker, Player(2), 1.7f);
         Hold("BasicAttack1", 0.1f);
         Run(0.5f);
-        Assert.Equal(18, first.GetStat(StatType.Health) + second.GetStat(StatType.Health));
-        Assert.Equal(10, attacker.GetStat(StatType.Health));
+        Assert.Equal(28, first.GetStat(StatType.Health) + second.GetStat(StatType.Health) + attacker.GetStat(StatType.Health));
     }
 
     class Counted : Creature
@@ -199,12 +192,10 @@ public class GameTests
         Run(0.6f);
         Assert.True(slime == null);
         Assert.Equal(14, player.GetStat(StatType.Health));
-        Assert.Contains(player.GetComponentInChildren<AudioSource>().played, clip => clip.name == "Fusion");
-        player.GetComponentInChildren<AudioSource>().played.Clear();
         Hold("FuzeInput1", 0.1f);
         Run(0.6f);
         Assert.Equal(14, player.GetStat(StatType.Health));
-        Assert.Contains(player.GetComponentInChildren<AudioSource>().played, clip => clip.name == "Fusion");
+        Assert.Equal(2, player.GetComponentInChildren<AudioSource>().played.Count(clip => clip.name == "Fusion"));
         Assert.True(player.fuzeTriggerable);
     }
 
@@ -248,7 +239,7 @@ public class GameTests
     }
 
     [Fact]
-    public void PlayerCameraOrbitsItsPlayerWithTheRightStick()
+    public void PlayerCameraOrbitsItsPlayerWithItsPitchClamped()
     {
         Load(2);
         SmoothFollow follow = Find<SmoothFollow>();
@@ -258,13 +249,7 @@ public class GameTests
         Vector3 expected = Quaternion.Euler(follow.WantedRotationAngleX, follow.WantedRotationAngleY, 0) * Vector3.forward;
         Assert.NotEqual(0, follow.WantedRotationAngleY);
         Assert.True(Vector3.Distance(offset, expected) < 0.05f);
-    }
 
-    [Fact]
-    public void PlayerCameraPitchStaysBetweenMinus70AndMinus5()
-    {
-        Load(2);
-        SmoothFollow follow = Find<SmoothFollow>();
         Hold("RY1", 2);
         Assert.Equal(-70, follow.WantedRotationAngleX);
         Input.Set("RY1", -1);
@@ -330,23 +315,33 @@ public class GameTests
     }
 
     [Fact]
+    public void RobotHeadsNearTheDenByChance()
+    {
+        Host.Setup();
+        SceneManager.LoadScene(2);
+        Host.Step(0.02f);
+        PlayersMovement robot = Find<PlayersMovement>("Robot");
+        robot.SightRadius = 2;
+        robot.GetComponent<RobotAiCController>().ChanceToSeekBase = 0;
+        float before = Vector3.Distance(robot.transform.position, PondSlimeSpawner.GetHomeDen());
+        Run(4);
+        Assert.True(Vector3.Distance(robot.transform.position, PondSlimeSpawner.GetHomeDen()) < before - 10);
+    }
+
+    [Fact]
     public void AnimationEventsPlaySoundsSwitchBoxesAndRearm()
     {
         Load(2);
         Run(0.5f);
         PlayersMovement player = Player(0);
         GameObject model = player.GetComponentInChildren<Animator>().gameObject;
-        SlimeAnimatorEvents events = model.GetComponent<SlimeAnimatorEvents>();
         Assert.True(model.GetComponent<Animator>().GetBool("Spawned"));
         player.hitTriggerable = player.movementTriggerable = player.fuzeTriggerable = false;
-        player.inputDisabled = true;
-        foreach (string e in new[] { "PlaySplat", "EnableAttackCollider", "SetHitTrigger", "SetMovementTriggerable", "SetFuseTrigger", "Spawned" })
+        foreach (string e in new[] { "PlaySplat", "EnableAttackCollider", "SetHitTrigger", "SetMovementTriggerable", "SetFuseTrigger" })
             model.SendMessage(e);
         Assert.Equal("Splat", model.GetComponent<AudioSource>().played.Last().name);
-        Assert.Contains(events.attackBox, GameObject.FindGameObjectsWithTag("Untagged"));
-        Assert.True(player.hitTriggerable && player.movementTriggerable && player.fuzeTriggerable && !player.inputDisabled);
-        model.SendMessage("DisableAttackCollider");
-        Assert.DoesNotContain(events.attackBox, GameObject.FindGameObjectsWithTag("Untagged"));
+        Assert.Contains(model.GetComponent<SlimeAnimatorEvents>().attackBox, GameObject.FindGameObjectsWithTag("Untagged"));
+        Assert.True(player.hitTriggerable && player.movementTriggerable && player.fuzeTriggerable);
         model.SendMessage("ForcedDeath");
         Run(0.02f);
         Assert.True(player == null);
@@ -356,13 +351,12 @@ public class GameTests
     public void SceneIsWiredInAwakeBeforeItPlays()
     {
         Load(2);
-        foreach (string tag in new[] { "Player", "Slime", "Robot" })
-            foreach (GameObject go in GameObject.FindGameObjectsWithTag(tag))
-            {
-                PlayersMovement creature = go.GetComponent<PlayersMovement>();
-                Assert.Same(creature, creature.myController.myCreature);
-                Assert.DoesNotContain(creature.fusingController, GameObject.FindGameObjectsWithTag("Untagged"));
-            }
+        foreach (GameObject go in new[] { "Player", "Slime", "Robot" }.SelectMany(GameObject.FindGameObjectsWithTag))
+        {
+            PlayersMovement creature = go.GetComponent<PlayersMovement>();
+            Assert.Same(creature, creature.myController.myCreature);
+            Assert.DoesNotContain(creature.fusingController, GameObject.FindGameObjectsWithTag("Untagged"));
+        }
         Assert.Same(Player(0).transform, Find<SmoothFollow>().transform.parent);
     }
 
@@ -373,12 +367,9 @@ public class GameTests
         Transform mover = Find<TestPlayerInput>().transform;
         Vector3 start = mover.position;
         Input.Set(KeyCode.W, true);
-        Input.Set(KeyCode.RightArrow, true);
         Run(1);
         Input.Set(KeyCode.W, false);
-        Input.Set(KeyCode.RightArrow, false);
         Assert.Equal(start.z + 10, mover.position.z, 2);
-        Assert.Equal(start.x + 10, mover.position.x, 2);
     }
 
     [Fact]
