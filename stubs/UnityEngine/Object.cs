@@ -151,11 +151,11 @@ namespace UnityEngine
             return default(T);
         }
 
-        // Calls the named method on every behaviour of this object, as the host does for animation events.
-        public void SendMessage(string methodName)
+        // Calls the named method on every behaviour of this object: the host's animation events, the triggers.
+        public void SendMessage(string methodName, object value = null)
         {
             foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>().ToArray())
-                EngineLoop.Send(behaviour, methodName);
+                EngineLoop.Send(behaviour, methodName, value);
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)

@@ -164,10 +164,8 @@ namespace UnityEngine
                     SphereCollider a = colliders[i], b = colliders[j];
                     if (!(a.isTrigger || b.isTrigger) || !a.Overlaps(b) || !now.Add((a, b)) || touching.Contains((a, b)))
                         continue;
-                    foreach (MonoBehaviour m in a.gameObject.components.OfType<MonoBehaviour>().ToArray())
-                        EngineLoop.Send(m, "OnTriggerEnter", b);
-                    foreach (MonoBehaviour m in b.gameObject.components.OfType<MonoBehaviour>().ToArray())
-                        EngineLoop.Send(m, "OnTriggerEnter", a);
+                    a.gameObject.SendMessage("OnTriggerEnter", b);
+                    b.gameObject.SendMessage("OnTriggerEnter", a);
                 }
             touching = now;
         }
