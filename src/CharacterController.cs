@@ -8,9 +8,11 @@ public abstract class CharacterController : MonoBehaviour
     public float DeathTime = 1f;
     protected float dyingTime;
     protected bool didDestroy;
+    protected Vector3 startScale;
 
     public virtual void Start()
     {
+        startScale = myCreature.transform.localScale;
     }
 
     public virtual void Update()

@@ -98,7 +98,7 @@ public class GamePadCController : CharacterController {
                 didDestroy = true;
             }
 
-            myCreature.transform.localScale *= scale;
+            myCreature.transform.localScale = startScale * scale;
         }
     }
 }

@@ -33,7 +33,12 @@ public class MultiFollowCamera : MonoBehaviour {
     // Update is called once per frame
     void Update ()
     {
+        Targets.RemoveAll(t => t == null);
+        if (Targets.Count == 0)
+            return;
+
         float dist = -1;
+        distTarget1 = distTarget2 = Targets[0];
 
         ChaseTargetAverage = Vector3.zero;
         foreach (Transform t in Targets)
@@ -103,7 +108,7 @@ public class MultiFollowCamera : MonoBehaviour {
 
 
         Vector3 newPos;
-        newPos = new Vector3(WatchArea.transform.position.x, WatchArea.radius * CameraHeightMulti, WatchArea.radius);
+        newPos = new Vector3(WatchArea.transform.position.x, WatchArea.radius * CameraHeightMulti, WatchArea.transform.position.z + WatchArea.radius);
 
         transform.position = Vector3.Lerp(transform.position, newPos, .01f);
     }

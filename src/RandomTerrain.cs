@@ -24,7 +24,7 @@ public class RandomTerrain : MonoBehaviour {
                     randOffset.y + (j / (float)t.terrainData.heightmapHeight) * tileSize * (4f * offset)) / divRange * .25f;
 
                 //Second range of noise
-                heightValues[i, j] = Mathf.PerlinNoise(-randOffset.x + (i / (float)t.terrainData.heightmapWidth) * tileSize,
+                heightValues[i, j] += Mathf.PerlinNoise(-randOffset.x + (i / (float)t.terrainData.heightmapWidth) * tileSize,
                     -randOffset.y + (j / (float)t.terrainData.heightmapHeight) * tileSize) / divRange * .25f;
 
                 heightValues[i, j] += Mathf.PerlinNoise(randOffset.x + (i / (float)t.terrainData.heightmapWidth) * tileSize * 0.9f,

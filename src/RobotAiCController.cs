@@ -43,7 +43,7 @@ public class RobotAiCController : CharacterController
                 {
                     WanderTimer = Random.Range(3, 7);
 
-                    if (Random.Range(0f, 1f) > ChanceToSeekBase)
+                    if (Random.Range(0f, 1f) < ChanceToSeekBase)
                     {
                         TargetPos = PondSlimeSpawner.GetNearHomeDen();
                     }
@@ -57,6 +57,12 @@ public class RobotAiCController : CharacterController
                  }
                 break;
             case AIState.Seeking:
+                if (TargetSlime == null)
+                {
+                    TargetPos = GetWanderPosition();
+                    ChangeState(AIState.Wandering);
+                    break;
+                }
                 TargetPos = TargetSlime.transform.position;
 
                 if (Vector3.Distance(TargetSlime.transform.position, transform.position) > myCreature.SightRadius)
@@ -87,7 +93,7 @@ public class RobotAiCController : CharacterController
                     didDestroy = true;
                 }
 
-                myCreature.transform.localScale *= scale;
+                myCreature.transform.localScale = startScale * scale;
         
                 break;
         }

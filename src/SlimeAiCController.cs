@@ -66,7 +66,7 @@ public class SlimeAiCController : CharacterController {
                     didDestroy = true;
                 }
 
-                myCreature.transform.localScale *= scale;
+                myCreature.transform.localScale = startScale * scale;
                 break;
         }
     }
@@ -89,8 +89,8 @@ public class SlimeAiCController : CharacterController {
         {
             home = new Vector2(Random.Range(-aoeOffset, aoeOffset) + homeHive.x, Random.Range(-aoeOffset, aoeOffset) + homeHive.z);
         }
-        while(Vector2.Distance(home, new Vector2(homeHive.x, homeHive.z)) < 11.0f ||
-            Vector2.Distance(home, new Vector2(transform.position.x, transform.position.z)) < 7.0f);
+        while(Vector2.Distance(home, new Vector2(homeHive.x, homeHive.z)) < Mathf.Min(11.0f, aoeOffset) ||
+            Vector2.Distance(home, new Vector2(transform.position.x, transform.position.z)) < Mathf.Min(7.0f, aoeOffset));
         return home;
     }
 

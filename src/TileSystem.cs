@@ -69,9 +69,9 @@ public class TileSystem : MonoBehaviour
 		Ray ray = new Ray(HomeBase.transform.position + new Vector3(0,5,0), Vector3.down);
 		RaycastHit hit;
 		bool raycast = Physics.Raycast (ray, out hit, Mathf.Infinity);
-		HomeBase.transform.rotation = Quaternion.FromToRotation(HomeBase.transform.up, hit.normal) * HomeBase.transform.rotation;
 		if(raycast)
 		{
+			HomeBase.transform.rotation = Quaternion.FromToRotation(HomeBase.transform.up, hit.normal) * HomeBase.transform.rotation;
 			Debug.DrawRay(hit.point, hit.normal * 1000);
 			HomeBase.transform.position = hit.point;
 		}

@@ -268,6 +268,10 @@ public class GameTests
         foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player"))
             Assert.True(Vector3.Distance(player.transform.position, area.transform.position) <= area.radius);
         Assert.True(Find<MultiFollowCamera>().transform.position.x < 0);
+        foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player").Skip(1))
+            player.GetComponent<Creature>().ChangeStat(StatType.Health, -100);
+        Run(1.1f);
+        Assert.Equal(Player(0).transform.position, area.transform.position);
     }
 
     [Fact]
@@ -288,6 +292,8 @@ public class GameTests
         Run(0.2f);
         Vector2 next = slime.currentTarget - new Vector2(den.x, den.z);
         Assert.True(next.magnitude >= 11 && Math.Abs(next.x) <= 15 && Math.Abs(next.y) <= 15);
+        slime.aoeOffset = 5;
+        Assert.True(System.Threading.Tasks.Task.Run(slime.Start).Wait(2000));
     }
 
     [Fact]
@@ -312,6 +318,11 @@ public class GameTests
         Player(0).transform.position = Player(1).transform.position = new Vector3(-100, 0, -100);
         Run(0.1f);
         Assert.Equal(AIState.Wandering, robot.State);
+        Player(0).transform.position = robot.transform.position + new Vector3(6, 0, 0);
+        Run(0.1f);
+        UnityEngine.Object.Destroy(Player(0).gameObject);
+        Run(0.1f);
+        Assert.Equal(AIState.Wandering, robot.State);
     }
 
     [Fact]
@@ -322,7 +333,7 @@ public class GameTests
         Host.Step(0.02f);
         PlayersMovement robot = Find<PlayersMovement>("Robot");
         robot.SightRadius = 2;
-        robot.GetComponent<RobotAiCController>().ChanceToSeekBase = 0;
+        robot.GetComponent<RobotAiCController>().ChanceToSeekBase = 1;
         float before = Vector3.Distance(robot.transform.position, PondSlimeSpawner.GetHomeDen());
         Run(4);
         Assert.True(Vector3.Distance(robot.transform.position, PondSlimeSpawner.GetHomeDen()) < before - 10);

@@ -140,6 +140,8 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
 
+        public static float Min(float a, float b) { return Math.Min(a, b); }
+
         static readonly int[] perm = Permutation();
 
         static int[] Permutation()
