@@ -54,8 +54,8 @@ public class MultiFollowCamera : MonoBehaviour {
                 {
                     dist = newDist;
 
-                    distTarget1 = t.transform;
-                    distTarget2 = q.transform;
+                    distTarget1 = t;
+                    distTarget2 = q;
                 }
             }
         }
@@ -74,18 +74,18 @@ public class MultiFollowCamera : MonoBehaviour {
             if (t == distTarget2)
                 continue;
 
-            bool finished = true;
-            while (finished)
+            bool expanding = true;
+            while (expanding)
             {
                 WatchArea.radius += ExpansionStep;
                 float newDist = Vector3.Distance(WatchArea.transform.position, t.position);
 
                 if (WatchArea.radius > newDist / 2)
-                    finished = false;
+                    expanding = false;
                 else if (newDist > 100000)
-                    finished = false;
+                    expanding = false;
                 else if (newDist <= 0)
-                    finished = false;
+                    expanding = false;
                 else
                     WatchArea.radius += ExpansionStep;
             }
@@ -93,7 +93,7 @@ public class MultiFollowCamera : MonoBehaviour {
 
 
         ChaseTargetAverage /= Targets.Count;
-        ChaseCenter = (distTarget1.transform.position + distTarget2.transform.position) / 2;
+        ChaseCenter = (distTarget1.position + distTarget2.position) / 2;
 
         TEST = WatchArea.radius;
 
@@ -103,7 +103,6 @@ public class MultiFollowCamera : MonoBehaviour {
         transform.rotation = Quaternion.Slerp(transform.rotation, rot, ChaseDampingRotation * Time.deltaTime);
 
 
-        Vector3 linePos = WatchArea.transform.position;
         WatchArea.transform.localScale = WatchArea.radius * 2 * Vector3.one;
 
 
