@@ -23,20 +23,17 @@ public class HomeBase : MonoBehaviour {
 
     public void SetupBase(Terrain gameTerrain, float flattenAmount)
     {
-        Terrain terrain = gameTerrain;
         int tWidth = gameTerrain.terrainData.heightmapWidth;
         int tHeight = gameTerrain.terrainData.heightmapHeight;
 
         int sampleWidth = 150;
-
-        float startHeight = 0;
 
         Vector3 cPos = gameTerrain.transform.position;
         int x = (int)((cPos.x - transform.position.x) / gameTerrain.terrainData.size.x * tWidth);
         int z = (int)((cPos.z - transform.position.z) / gameTerrain.terrainData.size.z * tHeight);
 
 
-        Vector3 targetLocalPos = transform.position - gameTerrain.gameObject.transform.position;
+        Vector3 targetLocalPos = transform.position - gameTerrain.transform.position;
 
         Vector3 temp;
         temp.x = targetLocalPos.x / gameTerrain.terrainData.size.x;
@@ -68,8 +65,6 @@ public class HomeBase : MonoBehaviour {
                 heightValues[a, b] = Mathf.Lerp(y, current, flat * flat); 
             }
         }
-
-        startHeight += Time.deltaTime;
 
 
         gameTerrain.terrainData.SetHeights(x - far, z - center, heightValues);
