@@ -183,7 +183,7 @@ public class RobotAiCController : CharacterController
         float closestDistance = 9999;
         foreach (GameObject go in players)
         {
-            float dist = Vector3.Distance(go.gameObject.transform.position, transform.position);
+            float dist = Vector3.Distance(go.transform.position, transform.position);
             if (dist < myCreature.SightRadius)
             {
                 if (ClosestSlime == null)
@@ -203,10 +203,7 @@ public class RobotAiCController : CharacterController
 
     public override Vector2 GetMovementAxis()
     {
-        Vector2 MovementAxis = new Vector2(myCreature.transform.forward.x, myCreature.transform.forward.z) * (myCreature.speed * myCreature.baseSpeed * SpeedMulti) * .1f;
-
-
-        return MovementAxis;
+        return new Vector2(myCreature.transform.forward.x, myCreature.transform.forward.z) * (myCreature.speed * myCreature.baseSpeed * SpeedMulti) * .1f;
     }
     public override float GetHitAxis()
     {
