@@ -84,14 +84,14 @@ public class SlimeAiCController : CharacterController {
     Vector2 GenerateLocation()
     {
         Vector3 homeHive = PondSlimeSpawner.GetHomeDen();
-        Vector2 home;
+        Vector2 location;
         do
         {
-            home = new Vector2(Random.Range(-aoeOffset, aoeOffset) + homeHive.x, Random.Range(-aoeOffset, aoeOffset) + homeHive.z);
+            location = new Vector2(Random.Range(-aoeOffset, aoeOffset) + homeHive.x, Random.Range(-aoeOffset, aoeOffset) + homeHive.z);
         }
-        while(Vector2.Distance(home, new Vector2(homeHive.x, homeHive.z)) < Mathf.Min(11.0f, aoeOffset) ||
-            Vector2.Distance(home, new Vector2(transform.position.x, transform.position.z)) < Mathf.Min(7.0f, aoeOffset));
-        return home;
+        while(Vector2.Distance(location, new Vector2(homeHive.x, homeHive.z)) < Mathf.Min(11.0f, aoeOffset) ||
+            Vector2.Distance(location, new Vector2(transform.position.x, transform.position.z)) < Mathf.Min(7.0f, aoeOffset));
+        return location;
     }
 
     void ResetDelay()
