@@ -57,15 +57,10 @@ public class RobotAiCController : CharacterController
                  }
                 break;
             case AIState.Seeking:
-                if (TargetSlime == null)
-                {
-                    TargetPos = GetWanderPosition();
-                    ChangeState(AIState.Wandering);
-                    break;
-                }
-                TargetPos = TargetSlime.transform.position;
+                if (TargetSlime != null)
+                    TargetPos = TargetSlime.transform.position;
 
-                if (Vector3.Distance(TargetSlime.transform.position, transform.position) > myCreature.SightRadius)
+                if (TargetSlime == null || Vector3.Distance(TargetSlime.transform.position, transform.position) > myCreature.SightRadius)
                 {
                     TargetSlime = null;
                     TargetPos = GetWanderPosition();
